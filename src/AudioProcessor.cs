@@ -1,0 +1,11 @@
+namespace KPO_Course
+{
+    class AudioProcessor
+    {
+        public AudioProcessor()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+
+namespace KPO_Course
+{
+    /// <summary>
+    /// Логика взаимодействия для PluginForm.xaml
+    /// </summary>
+    public partial class PluginForm : Window
+    {
+        class Item
+        {
+            public String Name { get; set; }
+            public bool Enabled { get; set; }
+            public String button { get; set; }
+        }
+
+        private Dictionary<Plugin, String> plugins = new Dictionary<Plugin, String>();
+
+        public PluginForm()
+        {
+            InitializeComponent();
+        }
+
+        private void Grid_Initialized(object sender, EventArgs e)
+        {
+            PluginsManager.Init();
+            plugins = PluginsManager.GetPlugins();
+            foreach (KeyValuePair<Plugin, String> kvp in plugins)
+            {
+                bool test = true;
+                if (kvp.Value.ToLower().Equals("disabled"))
+                    test = false;
+
+                var item = new Item { Name = kvp.Key.Name, button = "Информация о плагине", Enabled = test };
+                GPluginsList.Items.Add(item);
+            }
+
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            // сохранение
+            PluginsManager.SavePropetries(plugins);
+            Close();
+        }
+
+        private void Button_Click_1(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+        }
+
+        private void OnChecked(object sender, RoutedEventArgs e)
+        {
+            if (GPluginsList.SelectedItem != null)
+            {
+                String name = ((Item)GPluginsList.SelectedItem).Name;
+
+                foreach (KeyValuePair<Plugin, String> kvp in plugins)
+                {
+                    if (kvp.Key.Name.Equals(name))
+                    {
+                        plugins[kvp.Key] = "enabled";
+                        break;
+                    }
+                }
+            }
+        }
+
+        private void OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            if (GPluginsList.SelectedItem != null)
+            {
+                String name = ((Item)GPluginsList.SelectedItem).Name;
+
+                foreach (KeyValuePair<Plugin, String> kvp in plugins)
+                {
+                    if (kvp.Key.Name.Equals(name))
+                    {
+                        plugins[kvp.Key] = "disabled";
+                        break;
+                    }
+                }
+            }
+        }
+
+        private void OnLinkClick(object sender, RoutedEventArgs e)
+        {
+            foreach (KeyValuePair<Plugin, String> kvp in plugins)
+            {
+                if (kvp.Key.Name.Equals(((Item)GPluginsList.SelectedItem).Name))
+                {
+                    var window = this;
+                    var newwindow = new PluginInfo();
+                    newwindow.LDescription.Content = "Описание плагина: " + kvp.Key.Description;
+                    newwindow.Title = kvp.Key.Name;
+                    newwindow.LAuthor.Content = "Автор: " + kvp.Key.Author;
+                    newwindow.LVersion.Content = "Версия: " + kvp.Key.Version;
+
+                    window.IsEnabled = false;
+                    newwindow.Show();
+                    newwindow.Closed += (send, eve) => {
+                        window.IsEnabled = true;
+                    };
+                }
+            }
+        }
+    }
+}
