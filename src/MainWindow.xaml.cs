@@ -337,6 +337,8 @@ namespace KPO_Course
             //при закрытии этого попапа разблокировать отсюда и сделать апдейт плагинами (возвращается запускатель, ...=sender(отправителю))
             plgForm.Closed += (send, ev) => {
                 mw.IsEnabled = true;
+                //без сохранения (Отмена) возвращается состояние из propetries.ini
+                PluginsManager.Init();
                 updatePluginsList();
             };
         }
@@ -766,6 +768,7 @@ namespace KPO_Course
                 plotModel.Series.Add(maSeries);
 
             CFAudio.Model = plotModel;
+            plotModel.InvalidatePlot(true);
         }
 
         private void Window_Initialized(object sender, EventArgs e)

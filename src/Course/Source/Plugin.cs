@@ -53,7 +53,7 @@ namespace KPO_Course
                     cb.Name = component.Name;
                     cb.Content = component.Text;
                     if (component.isChecked != null)
-                        cb.IsChecked = component.Checked;
+                        cb.IsChecked = component.isChecked;
 
                     components.Add(cb);
                 }
@@ -63,7 +63,7 @@ namespace KPO_Course
                     rb.Name = component.Name;
                     rb.Content = component.Text;
                     if (component.isChecked != null)
-                        rb.IsChecked = component.Checked;
+                        rb.IsChecked = component.isChecked;
                     rb.GroupName = component.RadioGroup;
                     components.Add(rb);
                     rb.Checked += delegate (object sender, RoutedEventArgs e)
