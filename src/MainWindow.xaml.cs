@@ -241,6 +241,13 @@ namespace KPO_Course
         //обработка очереди
         private void ProcessQueue(object sender, RoutedEventArgs e)
         {
+            //файл еще не открыт
+            if (audioData == null)
+            {
+                MessageBox.Show("Сначала откройте аудиофайл");
+                return;
+            }
+
             float[] data = new float[audioData.Length / 4];
 
             foreach (string queueEl in processQueue)
@@ -262,7 +269,7 @@ namespace KPO_Course
                 }
 
                 //работа с длл-кой
-                string dllPath = Path.GetFullPath("Plugins") + "\\" + Path.GetFileNameWithoutExtension(getPluginPath(plugin)).Split('.')[0] + ".dll";
+                string dllPath = Path.GetFullPath("Plugins") + "\\" + Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(getPluginPath(plugin))) + ".dll";
 
                 //грузим длл
                 int hM = LoadLibrary(dllPath);
@@ -398,6 +405,8 @@ namespace KPO_Course
         {
             plugins = PluginsManager.GetPlugins();
             LVPlugins.Items.Clear();
+            //параметры прежнего выбора больше не относятся ни к одному плагину списка
+            LVParameters.Items.Clear();
             foreach (KeyValuePair<Plugin, string> plg in plugins)
             {
                 if (plg.Value.ToLower().Equals("enabled"))
@@ -436,6 +445,13 @@ namespace KPO_Course
                     add_button.Content = "Добавить в очередь";
                     add_button.Click += (send, ev) => {
 
+                        //файл еще не открыт
+                        if (audioData == null)
+                        {
+                            MessageBox.Show("Сначала откройте аудиофайл");
+                            return;
+                        }
+
                         //формирование строки параметров
                         string parameters = formParameter();
 
@@ -450,6 +466,13 @@ namespace KPO_Course
                     Button run_button = new Button();
                     run_button.Content = "Обработать";
                     run_button.Click += (send, ev) => {
+                        //файл еще не открыт
+                        if (audioData == null)
+                        {
+                            MessageBox.Show("Сначала откройте аудиофайл");
+                            return;
+                        }
+
                         //копия аудио
                         byte[] copyAData = new byte[audioData.Length];
                         for (int i = 0; i < audioData.Length; i++) copyAData[i] = audioData[i];
@@ -458,7 +481,7 @@ namespace KPO_Course
                         returnBuffer.Push(copyAData);
 
                         //работа с длл-кой
-                        string dllPath = Path.GetFullPath("Plugins") + "\\" + Path.GetFileNameWithoutExtension(plg.Path).Split('.')[0] + ".dll";
+                        string dllPath = Path.GetFullPath("Plugins") + "\\" + Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(plg.Path)) + ".dll";
 
                         //грузим длл
                         int hM = LoadLibrary(dllPath);
@@ -582,7 +605,7 @@ namespace KPO_Course
                                 double procTime = Convert.ToDouble(((TextBox)obj).Text.ToString());
 
                                 //доля выборок (длина массива * доля времени, к примеру /10, те 200000 * даже 9/10 = 180000 выборок)
-                                int sample = (int)procTime * frequency / 50;
+                                int sample = (int)(procTime * frequency / 50);
                                 sb.Append("|" + ((TextBox)obj).Name + "=" + sample);
                             }
                             catch (Exception e)
@@ -603,7 +626,7 @@ namespace KPO_Course
                                 //доля времени
                                 double procTime1 = Convert.ToDouble(((TextBox)obj).Text.ToString());
                                 //доля выборок
-                                int sample1 = (int)procTime1 * frequency / 50;
+                                int sample1 = (int)(procTime1 * frequency / 50);
                                 sb.Append("|" + ((TextBox)obj).Name + "=" + sample1);
                             }
                             catch (Exception e)

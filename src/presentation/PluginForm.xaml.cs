@@ -65,9 +65,9 @@ namespace KPO_Course
 
         private void OnChecked(object sender, RoutedEventArgs e)
         {
-            if (GPluginsList.SelectedItem != null)
+            if (((CheckBox)sender).DataContext != null)
             {
-                String name = ((Item)GPluginsList.SelectedItem).Name;
+                String name = ((Item)((CheckBox)sender).DataContext).Name;
 
                 foreach (KeyValuePair<Plugin, String> kvp in plugins)
                 {
@@ -82,9 +82,9 @@ namespace KPO_Course
 
         private void OnUnchecked(object sender, RoutedEventArgs e)
         {
-            if (GPluginsList.SelectedItem != null)
+            if (((CheckBox)sender).DataContext != null)
             {
-                String name = ((Item)GPluginsList.SelectedItem).Name;
+                String name = ((Item)((CheckBox)sender).DataContext).Name;
 
                 foreach (KeyValuePair<Plugin, String> kvp in plugins)
                 {
@@ -101,7 +101,7 @@ namespace KPO_Course
         {
             foreach (KeyValuePair<Plugin, String> kvp in plugins)
             {
-                if (kvp.Key.Name.Equals(((Item)GPluginsList.SelectedItem).Name))
+                if (kvp.Key.Name.Equals(((Item)((FrameworkElement)sender).DataContext).Name))
                 {
                     var window = this;
                     var newwindow = new PluginInfo();

@@ -44,7 +44,7 @@ namespace KPO_Course
             String line;
             while ((line = reader.ReadLine()) != null)
             {
-                if (Path.GetFileNameWithoutExtension(name).Equals(Path.GetFileNameWithoutExtension(line.Split('.')[0])))
+                if (Path.GetFileNameWithoutExtension(name).Equals(Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(line))))
                 {
                     reader.Close();
                     fstream.Close();
