@@ -61,7 +61,7 @@ namespace KPO_Course
         //есть ли временные ограничения
         private bool licensed = false;
 
-        private int lengthMs;
+        private int lengthSeconds;
 
         public MainWindow()
         {
@@ -748,7 +748,7 @@ namespace KPO_Course
             wave.Close();
 
             //длительность аудио в секундах
-            lengthMs = (memoryStream.ToArray().Length * 8) / (wave.WaveFormat.Channels * wave.WaveFormat.BitsPerSample * wave.WaveFormat.SampleRate);
+            lengthSeconds = (memoryStream.ToArray().Length * 8) / (wave.WaveFormat.Channels * wave.WaveFormat.BitsPerSample * wave.WaveFormat.SampleRate);
 
             //запись
             return memoryStream.ToArray();
@@ -783,7 +783,7 @@ namespace KPO_Course
             //графы
             for (int i = 0; i < length; i++)
             {
-                maSeries.Points.Add(new DataPoint((offset + i) * lengthMs * 1000 / length, data[i] * 255));
+                maSeries.Points.Add(new DataPoint((offset + i) * lengthSeconds * 1000 / length, data[i] * 255));
             }
 
             //вывод

@@ -32,11 +32,11 @@ namespace KPO_Course
             plugins = PluginsManager.GetPlugins();
             foreach (KeyValuePair<Plugin, String> kvp in plugins)
             {
-                bool test = true;
+                bool enabled = true;
                 if (kvp.Value.ToLower().Equals("disabled"))
-                    test = false;
+                    enabled = false;
 
-                var item = new Item { Name = kvp.Key.Name, button = "Информация о плагине", Enabled = test };
+                var item = new Item { Name = kvp.Key.Name, button = "Информация о плагине", Enabled = enabled };
                 GPluginsList.Items.Add(item);
             }
 
