@@ -294,13 +294,10 @@ namespace KPO_Course
                 //делегат из инфо
                 PDoWork start = (PDoWork)Marshal.GetDelegateForFunctionPointer(pProc, typeof(PDoWork));
 
-                //параметры
-                string parameters = queueEl;
-
                 //проверка параметра
                 try
                 {
-                    start(data, parameters.ToCharArray());
+                    start(data, queueEl.ToCharArray());
                 }
                 catch (Exception e1)
                 {
@@ -333,17 +330,15 @@ namespace KPO_Course
         //окно для подгрузки плагинов
         private void MenuItem_Click(object sender, RoutedEventArgs e)
         {
-            //  ... = this,  MainWindow наследуется от Window, поэтому может выступать запускателем
-            MainWindow mw = this;
             PluginForm plgForm = new PluginForm();
-            mw.IsEnabled = false;
+            IsEnabled = false;
 
             //показать
             plgForm.Show();
 
             //при закрытии этого попапа разблокировать отсюда и сделать апдейт плагинами (возвращается запускатель, ...=sender(отправителю))
             plgForm.Closed += (send, ev) => {
-                mw.IsEnabled = true;
+                IsEnabled = true;
                 //без сохранения (Отмена) возвращается состояние из propetries.ini
                 PluginsManager.Init();
                 updatePluginsList();
@@ -353,17 +348,15 @@ namespace KPO_Course
         //окно "О приложении"
         private void MenuItemAbout_Click(object sender, RoutedEventArgs e)
         {
-            //  ... = this,  MainWindow наследуется от Window, поэтому может выступать запускателем
-            MainWindow mw = this;
             About about = new About();
-            mw.IsEnabled = false;
+            IsEnabled = false;
 
             //показать
             about.Show();
 
             //при закрытии этого попапа разблокировать отсюда (возвращается запускатель, ...=sender(отправителю))
             about.Closed += (send, ev) => {
-                mw.IsEnabled = true;
+                IsEnabled = true;
             };
         }
 
@@ -383,12 +376,12 @@ namespace KPO_Course
                 string saveLocation = saveDialog.FileName;
                 WaveChannel32 wc = new WaveChannel32(new WaveFileReader(Path.GetFullPath("_Temp.wav")));
                 WaveFileWriter wfw = new WaveFileWriter(saveLocation, wf);
-                byte[] buff = new byte[((16384)) / 4 * 4];
+                byte[] buff = new byte[16384];
                 int read = 0;
 
                 while (wc.Position < wc.Length)
                 {
-                    read = wc.Read(buff, 0, 16384);
+                    read = wc.Read(buff, 0, buff.Length);
                     wfw.Write(buff, 0, buff.Length);
                 }
 
@@ -602,7 +595,7 @@ namespace KPO_Course
                             try
                             {
                                 //доля времени
-                                double procTime = Convert.ToDouble(((TextBox)obj).Text.ToString());
+                                double procTime = Convert.ToDouble(((TextBox)obj).Text);
 
                                 //доля выборок (длина массива * доля времени, к примеру /10, те 200000 * даже 9/10 = 180000 выборок)
                                 int sample = (int)(procTime * frequency / 50);
@@ -624,7 +617,7 @@ namespace KPO_Course
                             try
                             {
                                 //доля времени
-                                double procTime1 = Convert.ToDouble(((TextBox)obj).Text.ToString());
+                                double procTime1 = Convert.ToDouble(((TextBox)obj).Text);
                                 //доля выборок
                                 int sample1 = (int)(procTime1 * frequency / 50);
                                 sb.Append("|" + ((TextBox)obj).Name + "=" + sample1);
@@ -722,7 +715,6 @@ namespace KPO_Course
             byte[] data = new byte[16384];
             float[] data2 = new float[4096];
             int read = 0;
-            int count = 0;
 
             //хедар некорректен - сместиться на 500 байт
             wave.Read(data, 0, 500);
@@ -731,7 +723,7 @@ namespace KPO_Course
             frequency = (wave.WaveFormat.SampleRate / 10);
             while (wave.Position < wave.Length)
             {
-                read = wave.Read(data, 0, 16384);
+                read = wave.Read(data, 0, data.Length);
                 for (int i = 0; i < read / sizeof(Single); i++)
                 {
                     data2[i] = BitConverter.ToSingle(data, i * sizeof(Single));
@@ -739,7 +731,6 @@ namespace KPO_Course
 
                 writer.Write(data, 0, data.Length);
                 memoryStream.Write(data, 0, data.Length);
-                count++;
             }
             //сброс и выгрузка из памяти
             writer.Dispose();
@@ -767,8 +758,6 @@ namespace KPO_Course
         //отрисовка графика аудио
         public void drawAudioData(float[] data, long length, long offset)
         {
-            //ширина графика
-            double graphSize = CFAudio.Width;
             //присваивание готовой модели
             PlotModel plotModel = CFAudio.Model;
 

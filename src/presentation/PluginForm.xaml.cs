@@ -103,17 +103,16 @@ namespace KPO_Course
             {
                 if (kvp.Key.Name.Equals(((Item)((FrameworkElement)sender).DataContext).Name))
                 {
-                    var window = this;
                     var newwindow = new PluginInfo();
                     newwindow.LDescription.Content = "Описание плагина: " + kvp.Key.Description;
                     newwindow.Title = kvp.Key.Name;
                     newwindow.LAuthor.Content = "Автор: " + kvp.Key.Author;
                     newwindow.LVersion.Content = "Версия: " + kvp.Key.Version;
 
-                    window.IsEnabled = false;
+                    IsEnabled = false;
                     newwindow.Show();
                     newwindow.Closed += (send, eve) => {
-                        window.IsEnabled = true;
+                        IsEnabled = true;
                     };
                 }
             }
